@@ -1,0 +1,497 @@
+using System;
+using System.Linq;
+using Tekla.Structures.Model;
+using System.Xml;
+using CS_BlindAtributes;
+using Tekla.Structures.Dialog.UIControls;
+using Tekla.Structures.Filtering.Categories;
+using Tekla.Structures.Geometry3d;
+namespace CS_Model_Communication_Tool
+{
+    /// <summary>
+    /// Single part of model
+    /// </summary>
+    public class DataPart : IComparable<DataPart>
+    {
+        #region Varibles
+
+        private double? weight;
+        private string assembly;
+        private BlindAtributes bt;
+        private double? bottomLevel;
+        private int? classPart;
+        private double? cogx;
+        private double? cogy;
+        private double? cogz;
+        private string guid;
+        private int? id;
+        private string material;
+        private string name;
+        private int? orderNumber;
+        private ModelObject part;
+        private string partAssembly;
+        private string selection;
+        private double? topLevel;
+
+        #endregion
+
+        #region Constructors
+
+        /// <summary>
+        /// Default constructor
+        /// </summary>
+        public DataPart()
+        {
+            this.Part = null;
+            this.OrderNumber = null;
+            this.ID = null;
+            this.GUID = string.Empty;
+            this.Assembly = string.Empty;
+            this.PartAssembly = string.Empty;
+            this.Name = string.Empty;
+            this.Selection = string.Empty;
+            this.ClassPart = null;
+            this.BottomLevel = null;
+            this.TopLevel = null;
+            this.COGX = null;
+            this.COGY = null;
+            this.COGZ = null;
+            this.Material = string.Empty;
+            this.Weight = null;
+            this.BlindAtributes = new BlindAtributes();
+        }
+
+        /// <summary>
+        /// Constructor with XML node reader
+        /// </summary>
+        /// <param name="reader">XML node reader</param>
+        public DataPart(XmlReader reader) : this()
+        {
+            // Every XML attribute of the current element is read in one pass. A name that matches
+            // no known column falls to the default branch and is kept as a blind attribute rather
+            // than being lost.
+            while (reader.MoveToNextAttribute())
+            {
+                string varNameNodeToCheck = reader.Name;
+
+                switch (varNameNodeToCheck)
+                {
+                    case "OrderNumber":
+                        try
+                        {
+                            // A value that fails to parse is swallowed and the field keeps its
+                            // constructor default (null), so a bad "OrderNumber" reads the same as
+                            // a missing one.
+                            this.OrderNumber = int.Parse(reader.Value);
+                        }
+                        catch
+                        {
+                        }
+                        break;
+                    case "GUID":
+                        try
+                        {
+                            this.GUID = reader.Value;
+                        }
+                        catch
+                        {
+                        }
+                        break;
+                    case "ID":
+                        try
+                        {
+                            this.ID = int.Parse(reader.Value);
+                        }
+                        catch
+                        {
+                        }
+                        break;
+                    case "Assembly":
+                        try
+                        {
+                            this.Assembly = reader.Value;
+                        }
+                        catch
+                        {
+                        }
+                        break;
+                    case "PartAssembly":
+                        try
+                        {
+                            this.PartAssembly = reader.Value;
+                        }
+                        catch
+                        {
+                        }
+                        break;
+                    case "Name":
+                        try
+                        {
+                            this.Name = reader.Value;
+                        }
+                        catch
+                        {
+                        }
+                        break;
+                    case "Selection":
+                        try
+                        {
+                            this.Selection = reader.Value;
+                        }
+                        catch
+                        {
+                        }
+                        break;
+                    case "Class":
+                        try
+                        {
+                            this.ClassPart = int.Parse(reader.Value);
+                        }
+                        catch
+                        {
+                        }
+                        break;
+                    case "Zmin":
+                        try
+                        {
+                            // double.Parse uses the current culture, so "1.5" can fail or read
+                            // differently on a machine whose decimal separator is a comma. A
+                            // failure leaves the level null.
+                            this.BottomLevel = double.Parse(reader.Value);
+                        }
+                        catch
+                        {
+                        }
+                        break;
+                    case "Zmax":
+                        try
+                        {
+                            this.TopLevel = double.Parse(reader.Value);
+                        }
+                        catch
+                        {
+                        }
+                        break;
+                    case "CenterGravityX":
+                        try
+                        {
+                            this.COGX = double.Parse(reader.Value);
+                        }
+                        catch
+                        {
+                        }
+                        break;
+                    case "CenterGravityY":
+                        try
+                        {
+                            this.COGY = double.Parse(reader.Value);
+                        }
+                        catch
+                        {
+                        }
+                        break;
+                    case "CenterGravityZ":
+                        try
+                        {
+                            this.COGZ = double.Parse(reader.Value);
+                        }
+                        catch
+                        {
+                        }
+                        break;
+                    case "Material":
+                        try
+                        {
+                            this.Material = reader.Value;
+                        }
+                        catch
+                        {
+                        }
+                        break;
+                    case "Weight":
+                        try
+                        {
+                            // The Weight setter rounds this value to a whole number, so 12.6 is
+                            // stored as 13.
+                            this.Weight = double.Parse(reader.Value);
+                        }
+                        catch
+                        {
+                        }
+                        break;
+                    default:
+                        // Unknown XML attribute names become blind attributes. If a name repeats,
+                        // only the first value is kept.
+                        var attribute = new BlindAtributes.BlindAtribute(reader.Name, reader.Value);
+                        this.BlindAtributes.AddNewAtribut(attribute);
+                        break;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Constructor with model object
+        /// </summary>
+        /// <param name="modelObject">Model object from Tekla Model</param>
+        public DataPart(ModelObject modelObject) : this()
+        {
+            this.Part = modelObject;
+        }
+
+        #endregion
+
+        #region Properties
+
+        /// <summary>
+        /// Assembly number of part
+        /// </summary>
+        public string Assembly
+        {
+            get { return assembly; }
+            set { assembly = value; }
+        }
+
+        /// <summary>
+        /// All of part user defined attributes (BlindAttributes)
+        /// </summary>
+        public BlindAtributes BlindAtributes
+        {
+            get { return bt; }
+            set { bt = value; }
+        }
+
+        /// <summary>
+        /// Low elevation of part
+        /// </summary>
+        public double? BottomLevel
+        {
+            get { return bottomLevel; }
+            set { bottomLevel = value; }
+        }
+
+        /// <summary>
+        /// Class number of part
+        /// </summary>
+        public int? ClassPart
+        {
+            get { return classPart; }
+            set { classPart = value; }
+        }
+        
+        /// <summary>
+        /// Center of gravity in the Ox axis
+        /// </summary>
+        public double? COGX
+        {
+            get { return cogx; }
+            set { cogx = value; }
+        }
+        
+        /// <summary>
+        /// Center of gravity in the Oy axis
+        /// </summary>
+        public double? COGY
+        {
+            get { return cogy; }
+            set { cogy = value; }
+        }
+        
+        /// <summary>
+        /// Center of gravity in the Oz axis
+        /// </summary>
+        public double? COGZ
+        {
+            get { return cogz; }
+            set { cogz = value; }
+        }
+
+        /// <summary>
+        /// GUID of part
+        /// </summary>
+        public string GUID
+        {
+            get { return guid; }
+            set { guid = value; }
+        }
+
+        /// <summary>
+        /// ID number of part
+        /// </summary>
+        public int? ID
+        {
+            get { return id; }
+            set { id = value; }
+        }
+
+        /// <summary>
+        /// Material used to create part
+        /// </summary>
+        public string Material
+        {
+            get { return material; }
+            set { material = value; }
+        }
+
+        /// <summary>
+        /// Name of part
+        /// </summary>
+        public string Name
+        {
+            get { return name; }
+            set { name = value; }
+        }
+
+        /// <summary>
+        /// Order number of part
+        /// </summary>
+        public int? OrderNumber
+        {
+            get { return orderNumber; }
+            set { orderNumber = value; }
+        }
+
+        /// <summary>
+        /// Object of model
+        /// </summary>
+        public ModelObject Part
+        {
+            get { return part; }
+            set { part = value; }
+        }
+
+        /// <summary>
+        /// Assembly mark attribut
+        /// </summary>
+        public string PartAssembly
+        {
+            get { return partAssembly; }
+            set { partAssembly = value; }
+        }
+        
+        /// <summary>
+        /// Selection no. attribut
+        /// </summary>
+        public string Selection
+        {
+            get { return selection; }
+            set { selection = value; }
+        }
+        
+        /// <summary>
+        /// High elevation of part
+        /// </summary>
+        public double? TopLevel
+        {
+            get { return topLevel; }
+            set { topLevel = value; }
+        }
+        
+        /// <summary>
+        /// Mass of part
+        /// </summary>
+        public double? Weight
+        {
+            get { return weight; }
+            set
+            {
+                // Rounding happens on every assignment, including values copied from input data.
+                // Math.Round defaults to banker's rounding, so 2.5 becomes 2 and 3.5 becomes 4.
+                if (value.HasValue)
+                    weight = Math.Round(value.Value, 0);
+                else
+                    weight = value;
+            }
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Compare to DataPart by the current sort column
+        /// </summary>
+        /// <param name="other">DataPart to compare</param>
+        /// <returns>CompareTo value</returns>
+        public int CompareTo(DataPart other)
+        {
+            // The column comes from a static field, so the same DataPart compares differently
+            // depending on the last sort requested on any synchronizer.
+            ModelPartSynchronizer.SortColumn column = ModelPartSynchronizer.CurrentSortColumn;
+            // If either value of a nullable column is null, the chain falls through to the final
+            // return 0, so that pair counts as equal. A list with mixed nulls can then sort in an
+            // order that is not consistent.
+            if (column == ModelPartSynchronizer.SortColumn.OrderNumber && this.OrderNumber.HasValue && other.OrderNumber.HasValue) return this.OrderNumber.Value - other.OrderNumber.Value;
+            else if (column == ModelPartSynchronizer.SortColumn.Guid) return string.Compare(this.GUID, other.GUID);
+            else if (column == ModelPartSynchronizer.SortColumn.Id && this.ID.HasValue && other.ID.HasValue) return this.ID.Value - other.ID.Value;
+            else if (column == ModelPartSynchronizer.SortColumn.Assembly) return string.Compare(this.Assembly, other.Assembly);
+            else if (column == ModelPartSynchronizer.SortColumn.PartAssembly) return string.Compare(this.PartAssembly, other.PartAssembly);
+            else if (column == ModelPartSynchronizer.SortColumn.Name) return string.Compare(this.Name, other.Name);
+            else if (column == ModelPartSynchronizer.SortColumn.Selection) return string.Compare(this.Selection, other.Selection);
+            else if (column == ModelPartSynchronizer.SortColumn.ClassPart && this.ClassPart.HasValue && other.ClassPart.HasValue) return this.ClassPart.Value - other.ClassPart.Value;
+            else if (column == ModelPartSynchronizer.SortColumn.BottomLevel && this.BottomLevel.HasValue && other.BottomLevel.HasValue) return Convert.ToInt32(this.BottomLevel.Value - other.BottomLevel.Value);
+            else if (column == ModelPartSynchronizer.SortColumn.TopLevel && this.TopLevel.HasValue && other.TopLevel.HasValue) return Convert.ToInt32(this.TopLevel.Value - other.TopLevel.Value);
+            else if (column == ModelPartSynchronizer.SortColumn.CogX && this.COGX.HasValue && other.COGX.HasValue) return Convert.ToInt32(this.COGX.Value - other.COGX.Value);
+            else if (column == ModelPartSynchronizer.SortColumn.CogY && this.COGY.HasValue && other.COGY.HasValue) return Convert.ToInt32(this.COGY.Value - other.COGY.Value);
+            else if (column == ModelPartSynchronizer.SortColumn.CogZ && this.COGZ.HasValue && other.COGZ.HasValue) return Convert.ToInt32(this.COGZ.Value - other.COGZ.Value);
+            else if (column == ModelPartSynchronizer.SortColumn.Material) return string.Compare(this.Material, other.Material);
+            else if (column == ModelPartSynchronizer.SortColumn.Weight && this.Weight.HasValue && other.Weight.HasValue)
+            {
+                // Weight returns the sign of the difference instead of a rounded value, so weights
+                // that differ by less than 0.5 still order correctly.
+                double result = this.Weight.Value - other.Weight.Value;
+                if (result < 0) return -1;
+                else if (result > 0) return 1;
+                else return 0;
+            }
+            else
+            {
+                return 0;
+            }
+        }
+
+        /// <summary>
+        /// Data of object as object array
+        /// </summary>
+        /// <returns>Array of object</returns>
+        public object[] GetRowData()
+        {
+            // Either a GUID or an ID other than -1 is enough for real values. Only an empty GUID
+            // together with an ID of -1 yields fifteen blank cells. A null ID is not equal to -1,
+            // so a part from the default constructor with its ID never set is treated as a real
+            // row.
+            return GUID != string.Empty || ID != -1 ? new object[]
+            {
+                this.OrderNumber,
+                this.GUID,
+                this.ID,
+                this.Assembly,
+                this.PartAssembly,
+                this.Name,
+                this.Selection,
+                this.ClassPart,
+                this.BottomLevel,
+                this.TopLevel,
+                this.COGX,
+                this.COGY,
+                this.COGZ,
+                this.Material,
+                this.Weight
+            } : new object[]
+            {
+                string.Empty,
+                string.Empty,
+                string.Empty,
+                string.Empty,
+                string.Empty,
+                string.Empty,
+                string.Empty,
+                string.Empty,
+                string.Empty,
+                string.Empty,
+                string.Empty,
+                string.Empty,
+                string.Empty,
+                string.Empty,
+                string.Empty
+            };
+        }
+    }
+}
