@@ -15,8 +15,7 @@ class ModelPartSynchronizer
     public enum SortColumn
     {
         /// <summary>
-        /// The numbers follow the grid column order. 14 is held by Reserved, so Weight is 15 and
-        /// not 14. CompareTo has no branch for Reserved, and sorting by it leaves every pair equal.
+        /// The numbers follow the grid column order.
         /// </summary>
         OrderNumber = 0,
         Guid = 1,
@@ -32,8 +31,7 @@ class ModelPartSynchronizer
         CogY = 11,
         CogZ = 12,
         Material = 13,
-        Reserved = 14,
-        Weight = 15
+        Weight = 14
     }
 
     /// <summary>
@@ -92,13 +90,13 @@ class ModelPartSynchronizer
     }
 
     /// <summary>
-    /// This empties ModelObjects but does not clear PartPositions, so every call adds one more
-    /// entry per input part to whatever is already there.
+    /// This empties ModelObjects and PartPositions, then adds one entry per input part.
     /// </summary>
     public void ResetPositions()
     {
         int num = 0;
         this.ModelObjects.Clear();
+        this.PartPositions.Clear();
         while (num < this.InputPartData.Count)
         {
             this.PartPositions.Add(new PartPosition(num));

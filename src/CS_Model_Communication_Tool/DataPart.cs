@@ -3,9 +3,6 @@ using System.Linq;
 using Tekla.Structures.Model;
 using System.Xml;
 using CS_BlindAtributes;
-using Tekla.Structures.Dialog.UIControls;
-using Tekla.Structures.Filtering.Categories;
-using Tekla.Structures.Geometry3d;
 namespace CS_Model_Communication_Tool
 {
     /// <summary>
@@ -236,6 +233,42 @@ namespace CS_Model_Communication_Tool
         public DataPart(ModelObject modelObject) : this()
         {
             this.Part = modelObject;
+            this.GUID = modelObject.Identifier.GUID.ToString();
+            this.ID = modelObject.Identifier.ID;
+            this.Assembly = ReportText(modelObject, "ASSEMBLY_POS");
+            this.PartAssembly = ReportText(modelObject, "PART_POS");
+            this.Name = ReportText(modelObject, "NAME");
+            int classPart = 0;
+            if (modelObject.GetReportProperty("CLASS", ref classPart))
+                this.ClassPart = classPart;
+            this.BottomLevel = ReportNumber(modelObject, "BOTTOM_LEVEL_UNFORMATTED");
+            this.TopLevel = ReportNumber(modelObject, "TOP_LEVEL_UNFORMATTED");
+            this.COGX = ReportNumber(modelObject, "COG_X");
+            this.COGY = ReportNumber(modelObject, "COG_Y");
+            this.COGZ = ReportNumber(modelObject, "COG_Z");
+            this.Material = ReportText(modelObject, "MATERIAL");
+            this.Weight = ReportNumber(modelObject, "WEIGHT");
+        }
+
+        /// <summary>
+        /// Text report property of model object, empty when the model has none
+        /// </summary>
+        private static string ReportText(ModelObject modelObject, string name)
+        {
+            string value = string.Empty;
+            modelObject.GetReportProperty(name, ref value);
+            return value;
+        }
+
+        /// <summary>
+        /// Number report property of model object, null when the model has none
+        /// </summary>
+        private static double? ReportNumber(ModelObject modelObject, string name)
+        {
+            double value = 0.0;
+            if (modelObject.GetReportProperty(name, ref value))
+                return value;
+            return null;
         }
 
         #endregion
