@@ -18,13 +18,12 @@ namespace CS_Model_Communication_Tool
             "CenterGravityX", "CenterGravityY", "CenterGravityZ", "Material", "Weight"
         };
 
-        internal readonly ModelPartSynchronizer Synchronizer;
-
         internal readonly DataGridView InputGrid;
 
         internal readonly DataGridView ModelGrid;
 
         private Model model;
+        private ModelPartSynchronizer synchronizer;
         private TextBox propertyName;
         private int sortedColumn = -1;
         private SortOrder sortOrder;
@@ -35,18 +34,18 @@ namespace CS_Model_Communication_Tool
         public MainForm()
         {
             this.model = new Model();
-            this.Synchronizer = new ModelPartSynchronizer(this.model);
+            this.synchronizer = new ModelPartSynchronizer(this.model);
             this.InputGrid = this.CreateGrid();
             this.ModelGrid = this.CreateGrid();
             this.propertyName = new TextBox();
             Button open = new Button { Text = "Open...", AutoSize = true };
             open.Click += (sender, e) => this.OpenParts();
             Button writeAssembly = new Button { Text = "Write assembly", AutoSize = true };
-            writeAssembly.Click += (sender, e) => this.ShowWritten(this.Synchronizer.WriteAssemblyProperty(this.propertyName.Text));
+            writeAssembly.Click += (sender, e) => this.ShowWritten(this.synchronizer.WriteAssemblyProperty(this.propertyName.Text));
             Button writeOrderNumber = new Button { Text = "Write order number", AutoSize = true };
-            writeOrderNumber.Click += (sender, e) => this.ShowWritten(this.Synchronizer.WriteOrderNumberProperty(this.propertyName.Text));
+            writeOrderNumber.Click += (sender, e) => this.ShowWritten(this.synchronizer.WriteOrderNumberProperty(this.propertyName.Text));
             Button writeWeight = new Button { Text = "Write weight", AutoSize = true };
-            writeWeight.Click += (sender, e) => this.ShowWritten(this.Synchronizer.WriteWeightProperty(this.propertyName.Text));
+            writeWeight.Click += (sender, e) => this.ShowWritten(this.synchronizer.WriteWeightProperty(this.propertyName.Text));
             FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true };
             buttons.Controls.AddRange(new Control[] { open, this.propertyName, writeAssembly, writeOrderNumber, writeWeight });
             SplitContainer grids = new SplitContainer { Dock = DockStyle.Fill };
@@ -65,29 +64,29 @@ namespace CS_Model_Communication_Tool
         /// <param name="fileName">XML file with Part elements</param>
         internal void LoadParts(string fileName)
         {
-            this.Synchronizer.InputPartData.Clear();
+            this.synchronizer.InputPartData.Clear();
             using (XmlReader reader = XmlReader.Create(fileName))
             {
                 while (reader.ReadToFollowing("Part"))
-                    this.Synchronizer.InputPartData.Add(new DataPart(reader));
+                    this.synchronizer.InputPartData.Add(new DataPart(reader));
             }
-            this.Synchronizer.ResetPositions();
-            this.Synchronizer.ModelPartData.Clear();
+            this.synchronizer.ResetPositions();
+            this.synchronizer.ModelPartData.Clear();
             ModelObjectEnumerator modelObjects = this.model.GetModelObjectSelector().GetAllObjects();
             while (modelObjects.MoveNext())
             {
-                this.Synchronizer.ModelObjects.Add(modelObjects.Current);
-                this.Synchronizer.ModelPartData.Add(new DataPart(modelObjects.Current));
+                this.synchronizer.ModelObjects.Add(modelObjects.Current);
+                this.synchronizer.ModelPartData.Add(new DataPart(modelObjects.Current));
             }
-            foreach (ModelPartSynchronizer.PartPosition position in this.Synchronizer.PartPositions)
+            foreach (ModelPartSynchronizer.PartPosition position in this.synchronizer.PartPositions)
             {
-                DataPart inputPart = this.Synchronizer.InputPartData[position.Index];
-                position.Mark = this.Synchronizer.FindModelObjectIndex(inputPart.GUID);
+                DataPart inputPart = this.synchronizer.InputPartData[position.Index];
+                position.Mark = this.synchronizer.FindModelObjectIndex(inputPart.GUID);
                 if (position.Mark != -1)
-                    inputPart.Part = this.Synchronizer.ModelObjects[position.Mark];
+                    inputPart.Part = this.synchronizer.ModelObjects[position.Mark];
             }
-            this.Synchronizer.InputPartData.RemoveAll(inputPart => inputPart.Part == null);
-            this.Synchronizer.KeepMatchedParts();
+            this.synchronizer.InputPartData.RemoveAll(inputPart => inputPart.Part == null);
+            this.synchronizer.KeepMatchedParts();
             this.ShowParts();
         }
 
@@ -120,9 +119,9 @@ namespace CS_Model_Communication_Tool
             this.sortOrder = e.ColumnIndex == this.sortedColumn && this.sortOrder == SortOrder.Ascending ? SortOrder.Descending : SortOrder.Ascending;
             this.sortedColumn = e.ColumnIndex;
             if (sender == this.InputGrid)
-                this.Synchronizer.SortInputParts((ModelPartSynchronizer.SortColumn)e.ColumnIndex, this.sortOrder);
+                this.synchronizer.SortInputParts((ModelPartSynchronizer.SortColumn)e.ColumnIndex, this.sortOrder);
             else
-                this.Synchronizer.SortModelParts((ModelPartSynchronizer.SortColumn)e.ColumnIndex, this.sortOrder);
+                this.synchronizer.SortModelParts((ModelPartSynchronizer.SortColumn)e.ColumnIndex, this.sortOrder);
             this.ShowParts();
         }
 
@@ -134,8 +133,8 @@ namespace CS_Model_Communication_Tool
 
         private void ShowParts()
         {
-            ShowRows(this.InputGrid, this.Synchronizer.InputPartData);
-            ShowRows(this.ModelGrid, this.Synchronizer.ModelPartData);
+            ShowRows(this.InputGrid, this.synchronizer.InputPartData);
+            ShowRows(this.ModelGrid, this.synchronizer.ModelPartData);
         }
 
         private static void ShowRows(DataGridView grid, List<DataPart> parts)
