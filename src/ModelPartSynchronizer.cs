@@ -90,12 +90,11 @@ class ModelPartSynchronizer
     }
 
     /// <summary>
-    /// This empties ModelObjects and PartPositions, then adds one entry per input part.
+    /// This empties PartPositions, then adds one entry per input part.
     /// </summary>
     public void ResetPositions()
     {
         int num = 0;
-        this.ModelObjects.Clear();
         this.PartPositions.Clear();
         while (num < this.InputPartData.Count)
         {

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml;
@@ -15,7 +16,10 @@ namespace CS_Model_Communication_Tool.Tests
                 "<Part OrderNumber='x' GUID='g' ID='7' Class='2' Zmin='1.5' Name='N' Weight='12.6' Paint='red' Coat='zinc' />"));
             reader.ReadToFollowing("Part");
 
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
             DataPart part = new DataPart(reader);
+            CultureInfo.CurrentCulture = culture;
             part.BlindAtributes.AddNewAtribut(new BlindAtributes.BlindAtribute("Paint", "blue"));
 
             Assert.Null(part.OrderNumber);

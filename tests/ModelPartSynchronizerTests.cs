@@ -28,7 +28,10 @@ namespace CS_Model_Communication_Tool.Tests
         public void SortInputPartsByWeightColumnCarriesModelRowsAlong()
         {
             string path;
-            ModelPartSynchronizer synchronizer = Load(TestModel.Open(out path), new DataPart { Weight = 2 }, new DataPart { Weight = 3 }, new DataPart { Weight = 1 });
+            ModelPartSynchronizer synchronizer = Load(TestModel.Open(out path), new DataPart { Weight = 2, OrderNumber = 2 }, new DataPart { Weight = 3 }, new DataPart { Weight = 1, OrderNumber = 1 });
+
+            synchronizer.SortInputParts(ModelPartSynchronizer.SortColumn.OrderNumber, SortOrder.Ascending);
+            Assert.Equal(new double?[] { 3, 1, 2 }, synchronizer.InputPartData.Select(part => part.Weight));
 
             synchronizer.SortInputParts((ModelPartSynchronizer.SortColumn)14, SortOrder.Ascending);
             Assert.Equal(new double?[] { 1, 2, 3 }, synchronizer.InputPartData.Select(part => part.Weight));
@@ -56,15 +59,16 @@ namespace CS_Model_Communication_Tool.Tests
         }
 
         [Fact]
-        public void ResetPositionsStartsAnewOnEachCall()
+        public void ResetPositionsStartsAnewOnEachCallAndKeepsModelObjects()
         {
-            ModelPartSynchronizer synchronizer = new ModelPartSynchronizer(null);
-            synchronizer.InputPartData.AddRange(new[] { new DataPart(), new DataPart() });
+            string path;
+            ModelPartSynchronizer synchronizer = Load(TestModel.Open(out path), new DataPart(), new DataPart());
 
             synchronizer.ResetPositions();
             synchronizer.ResetPositions();
 
             Assert.Equal(new[] { 0, 1 }, synchronizer.PartPositions.Select(position => position.Index));
+            Assert.Equal(3, synchronizer.ModelObjects.Count);
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using Tekla.Structures.Model;
 using System.Xml;
@@ -151,10 +152,9 @@ namespace CS_Model_Communication_Tool
                     case "Zmin":
                         try
                         {
-                            // double.Parse uses the current culture, so "1.5" can fail or read
-                            // differently on a machine whose decimal separator is a comma. A
-                            // failure leaves the level null.
-                            this.BottomLevel = double.Parse(reader.Value);
+                            // Numbers are read with a point as decimal separator on any machine.
+                            // A failure leaves the level null.
+                            this.BottomLevel = double.Parse(reader.Value, CultureInfo.InvariantCulture);
                         }
                         catch
                         {
@@ -163,7 +163,7 @@ namespace CS_Model_Communication_Tool
                     case "Zmax":
                         try
                         {
-                            this.TopLevel = double.Parse(reader.Value);
+                            this.TopLevel = double.Parse(reader.Value, CultureInfo.InvariantCulture);
                         }
                         catch
                         {
@@ -172,7 +172,7 @@ namespace CS_Model_Communication_Tool
                     case "CenterGravityX":
                         try
                         {
-                            this.COGX = double.Parse(reader.Value);
+                            this.COGX = double.Parse(reader.Value, CultureInfo.InvariantCulture);
                         }
                         catch
                         {
@@ -181,7 +181,7 @@ namespace CS_Model_Communication_Tool
                     case "CenterGravityY":
                         try
                         {
-                            this.COGY = double.Parse(reader.Value);
+                            this.COGY = double.Parse(reader.Value, CultureInfo.InvariantCulture);
                         }
                         catch
                         {
@@ -190,7 +190,7 @@ namespace CS_Model_Communication_Tool
                     case "CenterGravityZ":
                         try
                         {
-                            this.COGZ = double.Parse(reader.Value);
+                            this.COGZ = double.Parse(reader.Value, CultureInfo.InvariantCulture);
                         }
                         catch
                         {
@@ -210,7 +210,7 @@ namespace CS_Model_Communication_Tool
                         {
                             // The Weight setter rounds this value to a whole number, so 12.6 is
                             // stored as 13.
-                            this.Weight = double.Parse(reader.Value);
+                            this.Weight = double.Parse(reader.Value, CultureInfo.InvariantCulture);
                         }
                         catch
                         {
@@ -448,31 +448,26 @@ namespace CS_Model_Communication_Tool
             // The column comes from a static field, so the same DataPart compares differently
             // depending on the last sort requested on any synchronizer.
             ModelPartSynchronizer.SortColumn column = ModelPartSynchronizer.CurrentSortColumn;
-            // If either value of a nullable column is null, the chain falls through to the final
-            // return 0, so that pair counts as equal. A list with mixed nulls can then sort in an
-            // order that is not consistent.
-            if (column == ModelPartSynchronizer.SortColumn.OrderNumber && this.OrderNumber.HasValue && other.OrderNumber.HasValue) return this.OrderNumber.Value - other.OrderNumber.Value;
+            // A null value sorts before any value of its column.
+            if (column == ModelPartSynchronizer.SortColumn.OrderNumber) return Nullable.Compare(this.OrderNumber, other.OrderNumber);
             else if (column == ModelPartSynchronizer.SortColumn.Guid) return string.Compare(this.GUID, other.GUID);
-            else if (column == ModelPartSynchronizer.SortColumn.Id && this.ID.HasValue && other.ID.HasValue) return this.ID.Value - other.ID.Value;
+            else if (column == ModelPartSynchronizer.SortColumn.Id) return Nullable.Compare(this.ID, other.ID);
             else if (column == ModelPartSynchronizer.SortColumn.Assembly) return string.Compare(this.Assembly, other.Assembly);
             else if (column == ModelPartSynchronizer.SortColumn.PartAssembly) return string.Compare(this.PartAssembly, other.PartAssembly);
             else if (column == ModelPartSynchronizer.SortColumn.Name) return string.Compare(this.Name, other.Name);
             else if (column == ModelPartSynchronizer.SortColumn.Selection) return string.Compare(this.Selection, other.Selection);
-            else if (column == ModelPartSynchronizer.SortColumn.ClassPart && this.ClassPart.HasValue && other.ClassPart.HasValue) return this.ClassPart.Value - other.ClassPart.Value;
-            else if (column == ModelPartSynchronizer.SortColumn.BottomLevel && this.BottomLevel.HasValue && other.BottomLevel.HasValue) return Convert.ToInt32(this.BottomLevel.Value - other.BottomLevel.Value);
-            else if (column == ModelPartSynchronizer.SortColumn.TopLevel && this.TopLevel.HasValue && other.TopLevel.HasValue) return Convert.ToInt32(this.TopLevel.Value - other.TopLevel.Value);
-            else if (column == ModelPartSynchronizer.SortColumn.CogX && this.COGX.HasValue && other.COGX.HasValue) return Convert.ToInt32(this.COGX.Value - other.COGX.Value);
-            else if (column == ModelPartSynchronizer.SortColumn.CogY && this.COGY.HasValue && other.COGY.HasValue) return Convert.ToInt32(this.COGY.Value - other.COGY.Value);
-            else if (column == ModelPartSynchronizer.SortColumn.CogZ && this.COGZ.HasValue && other.COGZ.HasValue) return Convert.ToInt32(this.COGZ.Value - other.COGZ.Value);
+            else if (column == ModelPartSynchronizer.SortColumn.ClassPart) return Nullable.Compare(this.ClassPart, other.ClassPart);
+            else if (column == ModelPartSynchronizer.SortColumn.BottomLevel) return Nullable.Compare(this.BottomLevel, other.BottomLevel);
+            else if (column == ModelPartSynchronizer.SortColumn.TopLevel) return Nullable.Compare(this.TopLevel, other.TopLevel);
+            else if (column == ModelPartSynchronizer.SortColumn.CogX) return Nullable.Compare(this.COGX, other.COGX);
+            else if (column == ModelPartSynchronizer.SortColumn.CogY) return Nullable.Compare(this.COGY, other.COGY);
+            else if (column == ModelPartSynchronizer.SortColumn.CogZ) return Nullable.Compare(this.COGZ, other.COGZ);
             else if (column == ModelPartSynchronizer.SortColumn.Material) return string.Compare(this.Material, other.Material);
-            else if (column == ModelPartSynchronizer.SortColumn.Weight && this.Weight.HasValue && other.Weight.HasValue)
+            else if (column == ModelPartSynchronizer.SortColumn.Weight)
             {
-                // Weight returns the sign of the difference instead of a rounded value, so weights
-                // that differ by less than 0.5 still order correctly.
-                double result = this.Weight.Value - other.Weight.Value;
-                if (result < 0) return -1;
-                else if (result > 0) return 1;
-                else return 0;
+                // Numbers are compared by value, not by a rounded difference, so values that
+                // differ by less than 0.5 still order correctly.
+                return Nullable.Compare(this.Weight, other.Weight);
             }
             else
             {

@@ -71,6 +71,7 @@ namespace CS_Model_Communication_Tool
                     this.synchronizer.InputPartData.Add(new DataPart(reader));
             }
             this.synchronizer.ResetPositions();
+            this.synchronizer.ModelObjects.Clear();
             this.synchronizer.ModelPartData.Clear();
             ModelObjectEnumerator modelObjects = this.model.GetModelObjectSelector().GetAllObjects();
             while (modelObjects.MoveNext())
