@@ -15,7 +15,7 @@ namespace CS_Model_Communication_Tool
 
         private double? weight;
         private string assembly;
-        private BlindAtributes bt;
+        private BlindAtributes blindAtributes;
         private double? bottomLevel;
         private int? classPart;
         private double? cogx;
@@ -70,9 +70,7 @@ namespace CS_Model_Communication_Tool
             // than being lost.
             while (reader.MoveToNextAttribute())
             {
-                string varNameNodeToCheck = reader.Name;
-
-                switch (varNameNodeToCheck)
+                switch (reader.Name)
                 {
                     case "OrderNumber":
                         try
@@ -219,8 +217,7 @@ namespace CS_Model_Communication_Tool
                     default:
                         // Unknown XML attribute names become blind attributes. If a name repeats,
                         // only the first value is kept.
-                        var attribute = new BlindAtributes.BlindAtribute(reader.Name, reader.Value);
-                        this.BlindAtributes.AddNewAtribut(attribute);
+                        this.BlindAtributes.AddNewAtribut(new BlindAtributes.BlindAtribute(reader.Name, reader.Value));
                         break;
                 }
             }
@@ -289,8 +286,8 @@ namespace CS_Model_Communication_Tool
         /// </summary>
         public BlindAtributes BlindAtributes
         {
-            get { return bt; }
-            set { bt = value; }
+            get { return blindAtributes; }
+            set { blindAtributes = value; }
         }
 
         /// <summary>
