@@ -94,12 +94,12 @@ class ModelPartSynchronizer
     /// </summary>
     public void ResetPositions()
     {
-        int num = 0;
+        int index = 0;
         this.PartPositions.Clear();
-        while (num < this.InputPartData.Count)
+        while (index < this.InputPartData.Count)
         {
-            this.PartPositions.Add(new PartPosition(num));
-            num++;
+            this.PartPositions.Add(new PartPosition(index));
+            index++;
         }
     }
 
@@ -118,7 +118,7 @@ class ModelPartSynchronizer
 
     public bool WriteAssemblyProperty(string nameProperty)
     {
-        bool flag = true;
+        bool result = true;
         for (int i = 0; i < this.ModelObjects.Count; i++)
         {
             // Index i pairs each model object with the input row at the same position, so both
@@ -127,11 +127,11 @@ class ModelPartSynchronizer
             // written and committed.
             if (this.ModelObjects[i].GetType() != typeof(Grid) && !this.ModelObjects[i].SetUserProperty(nameProperty, this.InputPartData[i].Assembly))
             {
-                flag = false;
+                result = false;
             }
         }
         this.model.CommitChanges();
-        return flag;
+        return result;
     }
 
     public bool WriteOrderNumberProperty(string nameProperty)
@@ -189,19 +189,19 @@ class ModelPartSynchronizer
     public void KeepMatchedParts()
     {
         List<DataPart> sortedData = new List<DataPart>(this.ModelPartData.Count);
-        List<ModelObject> modelObjetcs = new List<ModelObject>(this.ModelObjects.Count);
+        List<ModelObject> sortedObjects = new List<ModelObject>(this.ModelObjects.Count);
         foreach (DataPart dataPart in InputPartData)
         {
             for (int i = 0; i < this.ModelObjects.Count; i++)
             {
                 if (dataPart.Part.Identifier.GUID == this.ModelObjects[i].Identifier.GUID)
                 {
-                    modelObjetcs.Add(ModelObjects[i]);
+                    sortedObjects.Add(ModelObjects[i]);
                     sortedData.Add(ModelPartData[i]);
                 }
             }
         }
-        ModelObjects = modelObjetcs;
+        ModelObjects = sortedObjects;
         ModelPartData = sortedData;
     }
 
@@ -213,15 +213,15 @@ class ModelPartSynchronizer
     public void KeepMatchedInputParts()
     {
         List<DataPart> sortedData = new List<DataPart>(this.InputPartData.Count);
-        List<ModelObject> modelObjetcs = new List<ModelObject>(this.ModelObjects.Count);
+        List<ModelObject> sortedObjects = new List<ModelObject>(this.ModelObjects.Count);
         foreach (DataPart dataPart in ModelPartData)
             for (int i = 0; i < this.ModelObjects.Count; i++)
                 if (dataPart.Part.Identifier.GUID == this.ModelObjects[i].Identifier.GUID)
                 {
-                    modelObjetcs.Add(ModelObjects[i]);
+                    sortedObjects.Add(ModelObjects[i]);
                     sortedData.Add(InputPartData[i]);
                 }
-        ModelObjects = modelObjetcs;
+        ModelObjects = sortedObjects;
         InputPartData = sortedData;
     }
 
