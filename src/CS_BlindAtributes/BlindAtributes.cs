@@ -9,15 +9,15 @@ namespace CS_BlindAtributes
     /// </summary>
     public class BlindAtributes
     {
-        private List<BlindAtribute> bt;
+        private List<BlindAtribute> atributeList;
 
         /// <summary>
         /// List of atributes
         /// </summary>
         public List<BlindAtribute> atributies
         {
-            get { return bt; }
-            protected set { bt = value; }
+            get { return atributeList; }
+            protected set { atributeList = value; }
         }
 
         /// <summary>
