@@ -33,6 +33,7 @@ namespace CS_Model_Communication_Tool.Tests
             synchronizer.SortInputParts(ModelPartSynchronizer.SortColumn.OrderNumber, SortOrder.Ascending);
             Assert.Equal(new double?[] { 3, 1, 2 }, synchronizer.InputPartData.Select(part => part.Weight));
 
+            // 14 is the index of the grid's Weight column, which MainForm casts to a SortColumn.
             synchronizer.SortInputParts((ModelPartSynchronizer.SortColumn)14, SortOrder.Ascending);
             Assert.Equal(new double?[] { 1, 2, 3 }, synchronizer.InputPartData.Select(part => part.Weight));
             Assert.Equal(new[] { 3, 1, 2 }, synchronizer.ModelObjects.Select(modelObject => modelObject.Identifier.ID));
